@@ -31,6 +31,13 @@ public static class LevelScene
             Engine.Frame(FrameLength);
     }
 
+    // The key is down for one frame.
+    public static void Press(KeyCode key)
+    {
+        Input.Press(key);
+        Play(FrameLength);
+    }
+
     static void Build()
     {
         texts = new List<Text>();

@@ -57,8 +57,7 @@ public static class Program
                 LevelScene.Play(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "key":
-                Input.Press(Enum.Parse<KeyCode>(words[1]));
-                LevelScene.Play(LevelScene.FrameLength);
+                LevelScene.Press(Enum.Parse<KeyCode>(words[1]));
                 break;
             case "call":
                 string[] call = words[1].Split('.');
