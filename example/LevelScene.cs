@@ -57,13 +57,11 @@ public static class LevelScene
         panel = panelObject.AddComponent<Animator>();
         GameObject box = Child(panelObject, "Box");
         Child(box, "Icon");
-        Child(box, "Title").AddComponent<Text>();
+        Label("Title", box);
         GameObject buttons = Child(box, "Buttons");
         for (int i = 0; i < 3; i++)
             Child(buttons, "Button" + i);
-        Child(buttons, "BestTime").AddComponent<Text>().gameObject.SetActive(false);
-        texts.Add(box.transform.GetChild(1).GetComponent<Text>());
-        texts.Add(buttons.transform.GetChild(3).GetComponent<Text>());
+        Label("BestTime", buttons).gameObject.SetActive(false);
         GameObject hud = new GameObject("Hud");
         hud.AddComponent<Animator>();
         levelUI._ui = new[] { panelObject, hud };
@@ -140,9 +138,9 @@ public static class LevelScene
         return child;
     }
 
-    static Text Label(string name)
+    static Text Label(string name, GameObject parent = null)
     {
-        Text text = new GameObject(name).AddComponent<Text>();
+        Text text = (parent == null ? new GameObject(name) : Child(parent, name)).AddComponent<Text>();
         texts.Add(text);
         return text;
     }

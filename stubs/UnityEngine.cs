@@ -46,14 +46,13 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         public Transform transform;
-        public bool activeSelf { get; private set; }
+        public bool activeSelf { get; private set; } = true;
 
         public GameObject(string name) : this(name, true) { }
 
         GameObject(string name, bool placed)
         {
             this.name = name;
-            activeSelf = true;
             // Every object gets a RectTransform, so that UI graphics can use it.
             transform = new RectTransform { gameObject = this };
             if (placed)
@@ -215,7 +214,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Running()
         {
             List<MonoBehaviour> running = new List<MonoBehaviour>();
-            foreach (GameObject gameObject in SceneManager.loaded.ToArray())
+            foreach (GameObject gameObject in SceneManager.loaded)
                 foreach (Component component in gameObject.components)
                 {
                     MonoBehaviour behaviour = component as MonoBehaviour;
