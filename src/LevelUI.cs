@@ -416,6 +416,7 @@ public class LevelUI : MonoBehaviour
         else
         {
             Debug.Log("CAAAAAAAAArrrrr.....");
+            Time.timeScale = gate;
         }
     }
     #endregion

@@ -175,6 +175,9 @@ public class LevelTests
     public void TheCarSteersAndPausesThroughItsPhysicsAsset()
     {
         Start("", 3, GameAssets.VehicleType.FourWheeler);
+        LevelScene.Press(KeyCode.P);
+        Assert.Equal(0, Time.timeScale);
+        levelUI._resume();
         LevelScene.Press(KeyCode.U);
         Assert.Equal(1, Player.GetComponent<EVP.VehicleStandardInput>().steeringMode);
         gamePlay.LevelFailed();
