@@ -304,7 +304,7 @@ public class LevelUI : MonoBehaviour
     {
 
         _gameAssets.ChangePlayerPostion(checkPointClear, checkPointPostion); 
-        if((int)_gameAssets.currentVehicleType==0)
+        if(_gameAssets.currentVehicleType == GameAssets.VehicleType.cycle)
         {
             _mobileControls.restartPostion();
         }
@@ -404,7 +404,7 @@ public class LevelUI : MonoBehaviour
     #region TimeS
     public void TimeS(int gate)
     {
-        if ((int)_gameAssets.currentVehicleType == 0)
+        if (_gameAssets.currentVehicleType == GameAssets.VehicleType.cycle)
         {
             GetComponent<controlHub>().levelFailed = false; 
             Time.timeScale = gate;
