@@ -191,17 +191,17 @@ public class GameAssets : MonoBehaviour
         currentlevel = PlayerPrefs.GetInt("CurrentLevel");
         gameMode = PlayerPrefs.GetInt("GameMode");
         currentController = PlayerPrefs.GetInt("currentController");
-		Vector3 tempPosition = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.position;
-		Quaternion tempRotation = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.rotation;
+		Vector3 tempPosition = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.position;
+		Quaternion tempRotation = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.rotation;
         playerVehicle = Instantiate(_Players[getPlayerNumber()], tempPosition, tempRotation) as GameObject;
 
-        tempPosition = _LevelAssetsPosition.transform.GetChild(LevelAssetsPostionNumber[  levelSwap[getCurrentLevel()]]  ).transform.transform.position;
-        tempRotation = _LevelAssetsPosition.transform.GetChild(LevelAssetsPostionNumber[  levelSwap[getCurrentLevel()]]  ).transform.transform.rotation;
+        tempPosition = _LevelAssetsPosition.transform.GetChild(LevelAssetsPostionNumber[  levelSwap[getCurrentLevel()]]  ).transform.position;
+        tempRotation = _LevelAssetsPosition.transform.GetChild(LevelAssetsPostionNumber[  levelSwap[getCurrentLevel()]]  ).transform.rotation;
         levelAssets = Instantiate(_LevelAssets[LevelAssetsPrefNum[levelSwap[getCurrentLevel()]]], tempPosition, tempRotation) as GameObject;
         levelAssets.SetActive(true);
 
-        tempPosition = _ParkingAssetsPosition.transform.GetChild(ParkingPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.position;
-        tempRotation = _ParkingAssetsPosition.transform.GetChild(ParkingPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.rotation;
+        tempPosition = _ParkingAssetsPosition.transform.GetChild(ParkingPostionNumber[levelSwap[getCurrentLevel()]]).transform.position;
+        tempRotation = _ParkingAssetsPosition.transform.GetChild(ParkingPostionNumber[levelSwap[getCurrentLevel()]]).transform.rotation;
         parkingAssets = Instantiate(_ParkingAssets[parkingPrefNum[levelSwap[getCurrentLevel()]]], tempPosition, tempRotation) as GameObject;
 
         CamHandler GameCam = GetComponent<CamHandler>();
@@ -226,8 +226,8 @@ public class GameAssets : MonoBehaviour
         }
         else
         {
-            tempPosition = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.position;
-            tempRotation = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.transform.rotation;
+            tempPosition = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.position;
+            tempRotation = _PlayersPosition.transform.GetChild(PlayerPostionNumber[levelSwap[getCurrentLevel()]]).transform.rotation;
         }
         playerVehicle.transform.position = tempPosition;
         playerVehicle.transform.rotation = tempRotation;
