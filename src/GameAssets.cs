@@ -204,8 +204,7 @@ public class GameAssets : MonoBehaviour
         tempRotation = _ParkingAssetsPosition.transform.GetChild(ParkingPostionNumber[levelSwap[getCurrentLevel()]]).transform.rotation;
         parkingAssets = Instantiate(_ParkingAssets[parkingPrefNum[levelSwap[getCurrentLevel()]]], tempPosition, tempRotation) as GameObject;
 
-        CamHandler GameCam = GetComponent<CamHandler>();
-        GameCam.AssignCamTarget();
+        GetComponent<CamHandler>().AssignCamTarget();
 
         _levelUi.updateLevelNumberTittle();
         _levelUi.setDefaultController(true);
